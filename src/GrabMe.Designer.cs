@@ -1274,7 +1274,6 @@ namespace GrabMeViewer
             this.pnlImage.Anchor = System.Windows.Forms.AnchorStyles.None;
             this.pnlImage.Controls.Add(this.grabImage);
             this.pnlImage.Controls.Add(this.x1);
-            this.pnlImage.Controls.Add(this.grabText);
             this.pnlImage.Location = new System.Drawing.Point(34, 23);
             this.pnlImage.Name = "pnlImage";
             this.pnlImage.Size = new System.Drawing.Size(334, 254);
@@ -1315,6 +1314,7 @@ namespace GrabMeViewer
             this.Controls.Add(this.wmp);
             this.Controls.Add(this.vlc);
             this.Controls.Add(this.pnlImage);
+            this.Controls.Add(this.grabText);
             this.Font = new System.Drawing.Font("Times New Roman", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));

@@ -1,5 +1,5 @@
 using AxWMPLib;
-using GrabMe;
+using static GrabMeViewer.GrabMe;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
 using Microsoft.Win32;
@@ -122,6 +122,7 @@ namespace GrabMeViewer
             }
 
             // Actual close path: stop timers and release the players.
+            WriteConfigFile();
             try
             {
                 // Timers are stopped before the players are released so that no tick runs against
@@ -719,6 +720,9 @@ namespace GrabMeViewer
 
         private void btnMinimize_Click(object sender, EventArgs e)
         {
+            // The panel takes the taskbar entry before it minimizes: changing ShowInTaskbar
+            // recreates the window, which under Mono undoes a minimize already done.
+            ShowInTaskbar = true;
             WindowState = FormWindowState.Minimized;
         }
 
@@ -1054,7 +1058,10 @@ namespace GrabMeViewer
         {
             try
             {
-                Process.Start("http://www.viewer-home.example");
+                string url = "http://www.viewer-home.example";
+                // Mono's shell execute does not hand an address to the desktop's opener.
+                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", url);
+                else Process.Start(url);
             }
             catch (Exception ex)
             {

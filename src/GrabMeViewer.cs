@@ -386,6 +386,10 @@ namespace GrabMeViewer
         public string msgActivationKey;
         public string msgActivated;
         public string msgClosingMessage;
+        public string msgActivationInput;
+        public string msgUpToDate;
+        public string msgUpdateConfirm;
+        public string msgUpdated;
 
         // Add pipeline state
         private bool isInitialized;
@@ -437,6 +441,10 @@ namespace GrabMeViewer
             msgActivationKey = "Please INPUT correct Activation Key.";
             msgActivated = "Activated!";
             msgClosingMessage = "It will close in 10 minutes under NOT Activated!";
+            msgActivationInput = "Please INPUT the Activation Key.";
+            msgUpToDate = "This is the LATEST version ({0}).";
+            msgUpdateConfirm = "Version {0} is available.\nDo you want to UPDATE now?";
+            msgUpdated = "Updated to version {0}.\nPlease RESTART the program.";
         }
 
         /// <summary>
@@ -519,6 +527,7 @@ namespace GrabMeViewer
 
             // Viewer Size
             cmbViewerSize.SelectedIndex = 1; //Size 100%
+            cmbPlayer.SelectedIndex = 0; // VLC
 
             // imageList images' size
             imageListLarge.ImageSize = new Size(155, 85);

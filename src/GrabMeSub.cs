@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace GrabMeViewer
+{
+    /// <summary>
+    /// Small borderless window beside the panel that shows the album art of the audio that plays.
+    /// The main form decides when it shows (UpdateSubViewer).
+    /// </summary>
+    public class GrabMeSub : Form
+    {
+        private GrabMe sContent;
+        private GrabMeViewer _main;
+        public PictureBox picAlbum;
+
+        public GrabMeSub()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            BackColor = Color.Black;
+            Size = new Size(200, 200);
+            Text = "GrabMeSub";
+            picAlbum = new PictureBox
+            {
+                Dock = DockStyle.Fill,
+                SizeMode = PictureBoxSizeMode.Zoom,
+                BackColor = Color.Black
+            };
+            Controls.Add(picAlbum);
+            FormClosing += (s, e) =>
+            {
+                // Lives as long as the main form; only a Windows shutdown closes it on its own.
+                if (e.CloseReason != CloseReason.WindowsShutDown) e.Cancel = true;
+            };
+        }
+
+        public void SetForm(GrabMe grabMe, GrabMeViewer grabMeViewer)
+        {
+            sContent = grabMe;
+            _main = grabMeViewer;
+        }
+
+        /// <summary>
+        /// Places the window against the panel's top edge on the side away from the content
+        /// window.
+        /// </summary>
+        public void DockToMain()
+        {
+            if (_main == null) return;
+            Top = _main.Top;
+            Left = _main.contentSide == ContentSide.Right ? _main.Left - Width : _main.Right;
+        }
+
+        public void ShowArt(Image art)
+        {
+            var old = picAlbum.Image;
+            picAlbum.Image = art;
+            if (old != null && !ReferenceEquals(old, art)) old.Dispose();
+            DockToMain();
+            if (!Visible) Show(_main);
+        }
+
+        public void HideMirror()
+        {
+            if (Visible) Hide();
+            var old = picAlbum.Image;
+            picAlbum.Image = null;
+            old?.Dispose();
+        }
+    }
+}
