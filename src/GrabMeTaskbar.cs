@@ -26,7 +26,8 @@ namespace GrabMeViewer
             StartPosition = FormStartPosition.Manual;
             Opacity = 0;
             Size = new Size(1, 1);
-            Location = new Point(0, 0);
+            // Off screen: without a compositor the zero opacity does not hide it.
+            Location = new Point(-2000, -2000);
             Text = "GrabMe Viewer";
             Activated += GrabMeTaskbar_Activated;
             Resize += GrabMeTaskbar_Resize;

@@ -544,6 +544,10 @@ namespace GrabMeViewer
             contentList.Sorting = SortOrder.None;
             previewList.LargeImageList = imageListPreview;
             previewList.View = View.LargeIcon;
+            // Mono's ImageList copies an added image only once its handle exists, and the lists
+            // dispose each thumbnail right after adding it.
+            IntPtr largeHandle = imageListLarge.Handle;
+            IntPtr previewHandle = imageListPreview.Handle;
 
             commonImage.TransparentColor = Color.Transparent;
             commonImage.ColorDepth = ColorDepth.Depth16Bit;

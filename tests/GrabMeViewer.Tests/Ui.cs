@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -17,17 +18,36 @@ namespace GrabMeViewer.Tests
     {
         private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
+        // Every test body runs on this one thread: Mono's WindowsFormsSynchronizationContext
+        // posts to the thread that made its first instance.
+        private static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+        private static readonly Thread UiThread = StartUiThread();
+
+        private static Thread StartUiThread()
+        {
+            var thread = new Thread(() =>
+            {
+                // The context Application.Run gives the program, so awaits come back here.
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (Action action in Work.GetConsumingEnumerable()) action();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return thread;
+        }
+
         public static void Run(Action body)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            Work.Add(() =>
             {
                 try { body(); }
                 catch (Exception ex) { error = ex; }
+                finally { done.Set(); }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromMinutes(3))) throw new TimeoutException("The UI test did not finish.");
+            if (!done.Wait(TimeSpan.FromMinutes(3))) throw new TimeoutException("The UI test did not finish.");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
@@ -120,6 +140,9 @@ namespace GrabMeViewer.Tests
             TextBox box = controls.OfType<TextBox>().FirstOrDefault();
             if (button == null) button = box != null ? "Cancel" : controls.OfType<Button>().Any(b => b.Text == "OK") ? "OK" : "No";
             if (box != null && input != null) box.Text = input;
+            // A file dialog takes the name in its (empty) file name combo box.
+            ComboBox name = controls.OfType<ComboBox>().FirstOrDefault(c => c.Text.Length == 0 && c.GetType() == typeof(ComboBox));
+            if (box == null && name != null && input != null) name.Text = input;
             controls.OfType<Button>().First(b => b.Text == button).PerformClick();
         }
 
