@@ -17,9 +17,11 @@ namespace GrabMeViewer.Tests
         public readonly Dialogs Dialogs = new Dialogs();
         public readonly GrabMeViewer Main;
 
-        public Viewer(bool keepConfig = false)
+        /// <param name="key">What the user types into the activation prompt; null cancels it.</param>
+        public Viewer(bool keepConfig = false, string key = null)
         {
             if (!keepConfig && Directory.Exists(ConfigDir)) Directory.Delete(ConfigDir, true);
+            if (key != null) Dialogs.Answer("OK", key);
             Main = new GrabMeViewer();
             Ui.PumpUntil(() => Dialogs.SawText(Main.msgClosingMessage), what: "the licence check");
         }
