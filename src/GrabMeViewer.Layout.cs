@@ -51,12 +51,14 @@ namespace GrabMeViewer
         }
 
         /// <summary>
-        /// Mono raises no Resize when a minimized window is restored; the restore comes with the
-        /// activation instead.
+        /// Mono sends no WM_MOUSEACTIVATE, so the click that activates the panel records the dock
+        /// offset here; and it raises no Resize when a minimized window is restored, which comes
+        /// with the activation too.
         /// </summary>
         private void GrabMeViewer_Activated(object sender, EventArgs e)
         {
             if (bMinimized && WindowState != FormWindowState.Minimized) GrabMeViewer_Resize(this, EventArgs.Empty);
+            else if (!bMinimized) SetPosition();
         }
 
         private void cmbViewerSize_SelectedIndexChanged(object sender, EventArgs e)

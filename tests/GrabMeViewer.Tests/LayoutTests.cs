@@ -76,6 +76,13 @@ namespace GrabMeViewer.Tests
                     v.Main.Left += 40;
                     Assert.Equal(v.Main.Left, v.Content.Right);
 
+                    // Snapped 60 px lower, it keeps that offset once the panel is taken.
+                    DragContentBy(v, -5, 60);
+                    Ui.Call(v.Main, "OnActivated", EventArgs.Empty);
+                    v.Main.Top += 20;
+                    Assert.Equal(v.Main.Left, v.Content.Right);
+                    Assert.Equal(v.Main.Top + 60, v.Content.Top);
+
                     DragContentBy(v, -300, 50);
                     Point free = v.Content.Location;
                     v.Main.Left += 40;
