@@ -487,17 +487,18 @@ namespace GrabMeViewer
             // 
             // lblPreview
             // 
-            this.lblPreview.AutoSize = true;
+            this.lblPreview.AutoEllipsis = true;
             this.lblPreview.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold);
             this.lblPreview.Location = new System.Drawing.Point(6, 7);
             this.lblPreview.Name = "lblPreview";
+            this.lblPreview.Size = new System.Drawing.Size(190, 18);
             this.lblPreview.TabIndex = 0;
             this.lblPreview.Text = "Preview";
             // 
             // chkDisplaySelectedItem
             // 
             this.chkDisplaySelectedItem.AutoSize = true;
-            this.chkDisplaySelectedItem.Location = new System.Drawing.Point(100, 6);
+            this.chkDisplaySelectedItem.Location = new System.Drawing.Point(200, 6);
             this.chkDisplaySelectedItem.Name = "chkDisplaySelectedItem";
             this.chkDisplaySelectedItem.TabIndex = 1;
             this.chkDisplaySelectedItem.Text = "Display selected item";
