@@ -55,16 +55,17 @@ namespace GrabMeViewer
             if (WindowState == FormWindowState.Minimized)
             {
                 // The panel takes over the taskbar entry while minimized (before it minimizes, as
-                // btnMinimize does) and shows this one again when it is restored.
-                Visible = false;
-                WindowState = FormWindowState.Normal;
-                // The panel changes its taskbar setting and state while hidden, so the window
-                // manager gets a window that starts minimized rather than a race with its
-                // re-creation.
-                _main.Visible = false;
-                _main.ShowInTaskbar = true;
-                _main.WindowState = FormWindowState.Minimized;
-                _main.Visible = true;
+                // btnMinimize does) and shows this one again when it is restored. It waits for the
+                // window manager to finish minimizing this entry: under X11 a panel window
+                // re-created meanwhile comes back un-minimized.
+                var later = new Timer { Interval = 250 };
+                later.Tick += (s, a) =>
+                {
+                    later.Dispose();
+                    _main.ShowInTaskbar = true;
+                    _main.WindowState = FormWindowState.Minimized;
+                };
+                later.Start();
             }
         }
     }
