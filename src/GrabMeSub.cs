@@ -29,6 +29,12 @@ namespace GrabMeViewer
                 BackColor = Color.Black
             };
             Controls.Add(picAlbum);
+            // It has no border to be moved by; a window manager that places it as it maps it is
+            // put right again.
+            LocationChanged += (s, e) =>
+            {
+                if (Visible) DockToMain();
+            };
             FormClosing += (s, e) =>
             {
                 // Lives as long as the main form; only a Windows shutdown closes it on its own.
@@ -49,8 +55,7 @@ namespace GrabMeViewer
         public void DockToMain()
         {
             if (_main == null) return;
-            Top = _main.Top;
-            Left = _main.contentSide == ContentSide.Right ? _main.Left - Width : _main.Right;
+            Location = new Point(_main.contentSide == ContentSide.Right ? _main.Left - Width : _main.Right, _main.Top);
         }
 
         public void ShowArt(Image art)

@@ -122,16 +122,22 @@ namespace GrabMeViewer
                 sContent.vlc.BringToFront();
                 sContent.vlc.MediaPlayer.Play(sContent.vlcMedia);
 
-                // The album art is known once the file is parsed.
+                // The album art is known once VLC has parsed the file and fetched the cover; both
+                // arrive on VLC's threads.
                 Media media = sContent.vlcMedia;
-                media.Parse(MediaParseOptions.ParseLocal).ContinueWith(t =>
+                Action artKnown = () =>
                 {
                     if (IsDisposed || !IsHandleCreated) return;
                     BeginInvoke(new Action(() =>
                     {
                         if (ReferenceEquals(media, sContent.vlcMedia)) UpdateSubViewer();
                     }));
-                });
+                };
+                media.MetaChanged += (s, a) =>
+                {
+                    if (a.MetadataType == MetadataType.ArtworkURL) artKnown();
+                };
+                media.Parse(MediaParseOptions.ParseLocal | MediaParseOptions.FetchLocal).ContinueWith(t => artKnown());
             }
             sContent.FitToContent(false);
 

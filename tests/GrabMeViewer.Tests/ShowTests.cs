@@ -182,8 +182,8 @@ namespace GrabMeViewer.Tests
                     Ui.PumpUntil(() => v.Sub.Visible, 15000, "the album art");
                     var art = (Bitmap)v.Sub.picAlbum.Image;
                     Assert.Equal(Color.Lime.ToArgb(), art.GetPixel(art.Width / 2, art.Height / 2).ToArgb());
-                    Assert.Equal(v.Main.Right, v.Sub.Left);
                     Ui.PumpUntil(() => State(v) == VLCState.Playing, 10000, "the audio");
+                    Assert.Equal(v.Main.Right, v.Sub.Left);
 
                     Select(v, 1);
                     Assert.False(v.Sub.Visible);
