@@ -106,10 +106,8 @@ namespace GrabMeViewer
             else
             {
                 if (contentSide == ContentSide.Default || contentSide == ContentSide.NULL) contentSide = ContentSide.Left;
-                if (!int.TryParse(cmbViewerSize.Text.TrimEnd('%'), out int percent)) percent = 100;
-                sContent.Size = new Size(ViewerBaseWidth * percent / 100, ViewerBaseHeight * percent / 100);
-                sButton.Width = sContent.Width;
                 bSticked = false;
+                cmbViewerSize_SelectedIndexChanged(cmbViewerSize, EventArgs.Empty);
                 MagnetToMain();
                 UpdateContentSideIndicators();
             }
