@@ -10,7 +10,6 @@ namespace GrabMeViewer
     /// </summary>
     public class GrabMeSub : Form
     {
-        private GrabMe sContent;
         private GrabMeViewer _main;
         public PictureBox picAlbum;
 
@@ -44,7 +43,6 @@ namespace GrabMeViewer
 
         public void SetForm(GrabMe grabMe, GrabMeViewer grabMeViewer)
         {
-            sContent = grabMe;
             _main = grabMeViewer;
         }
 

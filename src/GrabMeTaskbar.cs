@@ -11,8 +11,6 @@ namespace GrabMeViewer
     /// </summary>
     public class GrabMeTaskbar : Form
     {
-        private GrabMe sContent;
-        private GrabMeButton sButton;
         private GrabMeViewer _main;
 
         // Moves and resizes during setup are not the user's: they are ignored until the main
@@ -35,8 +33,6 @@ namespace GrabMeViewer
 
         public void SetForm(GrabMe grabMe, GrabMeButton grabButton, GrabMeViewer grabMeViewer)
         {
-            sContent = grabMe;
-            sButton = grabButton;
             _main = grabMeViewer;
             Icon = _main.Icon;
         }

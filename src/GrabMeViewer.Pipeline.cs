@@ -67,7 +67,7 @@ namespace GrabMeViewer
         {
             if (!TryReservePipelineGate())
             {
-                MessageBox.Show("Loading is in progress. Please try again after it finishes.", msgExclamationTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(msgLoading, msgExclamationTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
 

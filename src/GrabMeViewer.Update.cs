@@ -128,7 +128,7 @@ namespace GrabMeViewer
             if (isUpdateInProgress) return;
             if (isPipelineRunning)
             {
-                MessageBox.Show("Loading is in progress. Please try again after it finishes.", msgExclamationTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(msgLoading, msgExclamationTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
 

@@ -390,6 +390,7 @@ namespace GrabMeViewer
         public string msgUpToDate;
         public string msgUpdateConfirm;
         public string msgUpdated;
+        public string msgLoading;
 
         // Add pipeline state
         private bool isInitialized;
@@ -445,6 +446,7 @@ namespace GrabMeViewer
             msgUpToDate = "This is the LATEST version ({0}).";
             msgUpdateConfirm = "Version {0} is available.\nDo you want to UPDATE now?";
             msgUpdated = "Updated to version {0}.\nPlease RESTART the program.";
+            msgLoading = "Loading is in progress. Please try again after it finishes.";
         }
 
         /// <summary>
