@@ -53,13 +53,20 @@ namespace GrabMeViewer
                 // The panel takes over the taskbar entry while minimized (before it minimizes, as
                 // btnMinimize does) and shows this one again when it is restored. It waits for the
                 // window manager to finish minimizing this entry: under X11 a panel window
-                // re-created meanwhile comes back un-minimized.
+                // re-created meanwhile comes back un-minimized. The entry is hidden and set back to
+                // Normal, or showing it on the restore would minimize it, and the panel, again. The
+                // panel changes its taskbar setting and state while hidden, so the window manager
+                // gets a window that starts minimized rather than a race with its re-creation.
                 var later = new Timer { Interval = 250 };
                 later.Tick += (s, a) =>
                 {
                     later.Dispose();
+                    Visible = false;
+                    WindowState = FormWindowState.Normal;
+                    _main.Visible = false;
                     _main.ShowInTaskbar = true;
                     _main.WindowState = FormWindowState.Minimized;
+                    _main.Visible = true;
                 };
                 later.Start();
             }

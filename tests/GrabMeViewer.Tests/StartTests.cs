@@ -94,6 +94,17 @@ namespace GrabMeViewer.Tests
                 {
                     v.Taskbar.WindowState = FormWindowState.Minimized;
                     Ui.PumpUntil(() => v.Main.WindowState == FormWindowState.Minimized, 5000, "the panel to minimize");
+
+                    // Restored from the taskbar: the window manager restores and activates it. It
+                    // stays so, and the panel's window is not minimized and re-created again.
+                    v.Main.WindowState = FormWindowState.Normal;
+                    Ui.Call(v.Main, "OnActivated", EventArgs.Empty);
+                    Ui.PumpUntil(() => v.Content.Visible && !v.Main.ShowInTaskbar, 5000, "the restore");
+                    IntPtr panel = v.Main.Handle;
+                    Ui.Pump(1000);
+                    Assert.Equal(panel, v.Main.Handle);
+                    Assert.NotEqual(FormWindowState.Minimized, v.Main.WindowState);
+                    Assert.True(v.Content.Visible && v.Button.Visible && v.Taskbar.Visible);
                 }
             });
         }
