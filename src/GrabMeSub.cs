@@ -36,8 +36,9 @@ namespace GrabMeViewer
             };
             FormClosing += (s, e) =>
             {
-                // Lives as long as the main form; only a Windows shutdown closes it on its own.
-                if (e.CloseReason != CloseReason.WindowsShutDown) e.Cancel = true;
+                // Lives as long as the main form: only a Windows shutdown or the panel's own close
+                // (which a cancel here would cancel too) close it.
+                if (e.CloseReason != CloseReason.WindowsShutDown && e.CloseReason != CloseReason.FormOwnerClosing) e.Cancel = true;
             };
         }
 

@@ -128,6 +128,7 @@ namespace GrabMeViewer
                 // Timers are stopped before the players are released so that no tick runs against
                 // players that have already been cleaned up.
                 closeWatchdogTimer?.Stop();
+                timeLimitTimer?.Stop();
                 resizeDebounceTimer?.Stop();
                 sButton?.StopTimers();
                 mediaPlayerManager?.CleanupPlayers();

@@ -85,9 +85,10 @@ namespace GrabMeViewer
             timeLimitCnt++;
             if (timeLimitCnt < TimeLimitMinutes) return;
 
-            timeLimitTimer.Stop();
             bTimeLimit = true;
-            // The time is up: close without the confirmation.
+            // The time is up: close without the confirmation. Mono ignores a close asked for while
+            // a modal dialog is open, so the timer runs on and asks again until the close path
+            // stops it.
             quit = true;
             Close();
         }

@@ -2,12 +2,14 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 namespace GrabMeViewer.Tests
 {
@@ -184,10 +186,21 @@ namespace GrabMeViewer.Tests
                     Assert.False(v.Dialogs.SawText(v.Main.msgActivationKey));
                     for (int minute = 1; minute < 10; minute++) Ui.Call(v.Main, "timeLimitTimer_Tick", v.Main, EventArgs.Empty);
                     Assert.False(v.Main.IsDisposed);
-                    Ui.Call(v.Main, "timeLimitTimer_Tick", v.Main, EventArgs.Empty);
-                    Ui.Pump(100);
-                    Assert.True(v.Main.IsDisposed);
+
+                    // The tenth tick comes while a message box is open (Save with an empty list).
+                    bool dialogOpen = false;
+                    v.Main.BeginInvoke(new Action(() =>
+                    {
+                        dialogOpen = Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible);
+                        Ui.Call(v.Main, "timeLimitTimer_Tick", v.Main, EventArgs.Empty);
+                    }));
+                    Ui.Click(v.Main, "btnSave_Click");
+                    Assert.True(dialogOpen);
                     Assert.True(v.Main.bTimeLimit);
+
+                    // Once the box is gone, the timer's next tick closes the program.
+                    Ui.Get<Timer>(v.Main, "timeLimitTimer").Interval = 100;
+                    Ui.PumpUntil(() => v.Main.IsDisposed, 5000, "the close at a later tick");
                     Assert.False(v.Dialogs.SawText(v.Main.msgQuit));
                 }
             });
