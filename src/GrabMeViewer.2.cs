@@ -206,6 +206,8 @@ namespace GrabMeViewer
                 " *.WEBM; *.WMV; *.YUV; *.JPG; *.PNG; *.GIF; *.WEBP; *.TIFF; *.PSD; *.RAW; *.BMP; *.HEIF; *.INDD;" +
                 " *.JPEG; *.SVG; *.AI; *.EPS; *.PDF; *.PPT; *.PPTJPEG; *.PPTPNG; *.PPTX; *.JWPUB; *.JWLPLAYLIST" +
                 "|All files(*.*)|*.*";
+            // Mono matches the patterns case-sensitively (Windows does not): lower-case names too.
+            if (Environment.OSVersion.Platform == PlatformID.Unix) fileDlg.Filter = fileDlg.Filter.Replace("|All", ";" + fileDlg.Filter.Split('|')[1].ToLowerInvariant() + "|All");
             fileDlg.FilterIndex = 1;
             fileDlg.RestoreDirectory = true;
             fileDlg.Multiselect = true;

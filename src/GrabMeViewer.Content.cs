@@ -185,7 +185,8 @@ namespace GrabMeViewer
                 url = null;
             }
 
-            if (string.IsNullOrEmpty(url))
+            // Only a file URL is art that can be loaded; VLC reports others (attachment://) first.
+            if (string.IsNullOrEmpty(url) || !url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
             {
                 subArtUrl = null;
                 sSub.HideMirror();

@@ -45,7 +45,12 @@ namespace GrabMeViewer.Tests
                     Assert.Equal(Color.Red.ToArgb(), CenterOf(v, 0).ToArgb());
                     Assert.Equal(Color.Blue.ToArgb(), CenterOf(v, 1).ToArgb());
                     Assert.NotEqual(Color.Black.ToArgb(), CenterOf(v, 2).ToArgb()); // a video frame
-                    Assert.Equal(Color.White.ToArgb(), CenterOf(v, 4).ToArgb());    // the PDF's first page
+                    // The PDF's first page fills the thumbnail's height, centred; its blue square
+                    // (100-300 pt across, 492-692 pt down of 612 x 792) holds this point.
+                    using (var page = (Bitmap)Thumbs(v).Images[list.Items[4].ImageIndex])
+                    {
+                        Assert.Equal(Color.Blue.ToArgb(), page.GetPixel(page.Width / 2 - 11, page.Height * 3 / 4).ToArgb());
+                    }
 
                     // One item a slide, exported next to the presentation.
                     for (int i = 0; i < 3; i++)

@@ -60,7 +60,7 @@ namespace GrabMeViewer.Tests
             return path;
         }
 
-        /// <summary>A PDF with the given number of blank pages (612 x 792 points).</summary>
+        /// <summary>A PDF with the given number of pages (612 x 792 points), each with a blue square.</summary>
         public string Pdf(string name = "doc.pdf", int pages = 2)
         {
             string kids = "";
