@@ -434,15 +434,17 @@ namespace GrabMeViewer
 
                         if (grabImage.Height > pnlImage.Height)
                         {
+                            // Only an image already at the edge turns the page; one a few pixels
+                            // short of it first pans the rest of the way.
                             if (newTop > 0)
                             {
                                 newTop = 0;
-                                atTop = true;
+                                atTop = grabImage.Top >= 0;
                             }
                             else if (newTop + grabImage.Height < pnlImage.Height)
                             {
                                 newTop = pnlImage.Height - grabImage.Height;
-                                atBottom = true;
+                                atBottom = grabImage.Top <= newTop;
                             }
 
                             if ((!atTop || delta < 0) && (!atBottom || delta > 0))
@@ -503,8 +505,8 @@ namespace GrabMeViewer
                 // Zoom-out never goes below a visible image, zoom-in never above
                 // the maximum. Wheel events already at a bound are no-ops too, so
                 // wheel bursts do not flood the quality debounce.
-                if (delta <= 0 ? curW < MIN_IMAGE_ZOOM_WIDTH
-                               : curW > MAX_IMAGE_ZOOM_WIDTH)
+                if (delta <= 0 ? curW <= MIN_IMAGE_ZOOM_WIDTH
+                               : curW >= MAX_IMAGE_ZOOM_WIDTH)
                 {
                     ExtendQualityDebounce();
                     return;
@@ -982,9 +984,12 @@ namespace GrabMeViewer
                     renderDpi,
                     false))
                 {
-                    if (grabImage.Image != null)
-                        grabImage.Image.Dispose();
+                    // The old page is disposed only once the new one is in place, so a failed copy
+                    // leaves the picture box with an image it can still paint.
+                    Image oldImage = grabImage.Image;
                     grabImage.Image = new Bitmap(originalImage);
+                    if (oldImage != null)
+                        oldImage.Dispose();
                     
                     // For PDFs at 1.0 zoom, fit to viewport using Zoom mode
                     if (pdfZoomLevel == 1.0f)
@@ -1039,8 +1044,9 @@ namespace GrabMeViewer
 
                 UpdatePdfPageInfo();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                CrashLog.Write("PDF page render failed: " + currentPdfPath, ex);
             }
         }
 

@@ -122,7 +122,7 @@ namespace GrabMeViewer
             {
                 // WM_SIZING is fully handled here and returned early, so the default sizing of
                 // this bar never runs while the main form is being resized.
-                HandleMainFormResize(m);
+                HandleMainFormResize(ref m);
                 return;
             }
             else if (m.Msg == WM_EXITSIZEMOVE)
@@ -162,7 +162,7 @@ namespace GrabMeViewer
         /// sizing rectangle so this bar keeps its own height. Both the resize type and dual mode
         /// must still be set, or nothing changes.
         /// </summary>
-        private void HandleMainFormResize(Message m)
+        private void HandleMainFormResize(ref Message m)
         {
             if (currentResize == ResizeType.None || !_main.chkDualMode.Checked) return;
             Point currentPoint = Control.MousePosition;
@@ -826,11 +826,11 @@ namespace GrabMeViewer
         /// <summary>
         /// Blinking statuses show during the ticks where secondsCnt is below 3 and hide on the
         /// next, roughly one second off every three. With blink false the text alternates on each
-        /// tick. A hidden label is always shown again first.
+        /// tick. A hidden label is shown again first, unless the bar is too narrow for it.
         /// </summary>
         private void ShowPlayingStatus(string text, bool blink = true)
 		{
-            if (!PlayingStatus.Visible || (blink && secondsCnt < 3))
+            if (this.Width >= 500 && (!PlayingStatus.Visible || (blink && secondsCnt < 3)))
             {
                 PlayingStatus.Text = text;
                 PlayingStatus.Visible = true;

@@ -404,24 +404,27 @@ namespace GrabMeViewer
             // Confirm before deleting
             if (MessageBox.Show(msgDeleteFiles, msgConfirmTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) return;
 
-            try
+            // Only files that still exist are deleted. A failure skips that file alone and is
+            // reported once; the list below is refreshed either way so it matches the disk.
+            string failure = null;
+            for (int a = 0; a < savedList.Items.Count; a++)
             {
-                // Only files that still exist are deleted. The first failure stops the loop, and
-                // the list below is refreshed either way so it matches the disk.
-                for (int a = 0; a < savedList.Items.Count; a++)
+                try
                 {
                     if (savedList.Items[a].Checked && File.Exists(savedList.Items[a].SubItems[1].Text))
                     {
                         System.IO.File.Delete(savedList.Items[a].SubItems[1].Text);
                     }
                 }
-            }
-            catch (Exception)
-            {
-                // no need to throw exception; the list is refreshed by ListFileIntoSavedList()
+                catch (Exception ex)
+                {
+                    failure = ex.Message;
+                }
             }
 
             ListFileIntoSavedList();
+            if (failure != null)
+                MessageBox.Show(msgError + "\n" + failure, msgErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private void btnDeleteFile_Click(object sender, EventArgs e)

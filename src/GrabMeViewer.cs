@@ -119,6 +119,7 @@ namespace GrabMeViewer
                     if (bSticked && (contentSide == ContentSide.Right
                         || contentSide == ContentSide.Bottom))
                     {
+                        base.WndProc(ref m);
                         return; // corner is the content window's grip
                     }
                     // Return values 10 to 17 are the standard hit-test codes for the left, right,
@@ -132,6 +133,7 @@ namespace GrabMeViewer
                     if (bSticked && (contentSide == ContentSide.Right
                         || contentSide == ContentSide.Top))
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(14); // Top Right
@@ -142,6 +144,7 @@ namespace GrabMeViewer
                     if (bSticked && (contentSide == ContentSide.Left
                         || contentSide == ContentSide.Bottom))
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(16); // Bottom Left
@@ -152,6 +155,7 @@ namespace GrabMeViewer
                     if (bSticked && (contentSide == ContentSide.Left
                         || contentSide == ContentSide.Top))
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(13); // Top Left
@@ -161,6 +165,7 @@ namespace GrabMeViewer
                 {
                     if (bSticked && contentSide == ContentSide.Left)
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(10); // Left
@@ -170,6 +175,7 @@ namespace GrabMeViewer
                 {
                     if (bSticked && contentSide == ContentSide.Right)
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(11); // right
@@ -179,6 +185,7 @@ namespace GrabMeViewer
                 {
                     if (bSticked && contentSide == ContentSide.Top)
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(12); // Top
@@ -188,6 +195,7 @@ namespace GrabMeViewer
                 {
                     if (bSticked && contentSide == ContentSide.Bottom)
                     {
+                        base.WndProc(ref m);
                         return;
                     }
                     m.Result = new IntPtr(15); // Bottom

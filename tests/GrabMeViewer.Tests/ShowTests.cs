@@ -90,6 +90,16 @@ namespace GrabMeViewer.Tests
 
                     c.FitToWidth();
                     Assert.True(c.grabImage.Width >= c.pnlImage.Width - 2);
+
+                    // A few pixels short of the top, the wheel first shows the rest of the page.
+                    c.HandleViewerKey(Keys.Next);
+                    c.FitToWidth();
+                    c.grabImage.Top = -10;
+                    c.HandleWheel(new Point(50, 50), 120, false);
+                    Assert.Equal(0, c.grabImage.Top);
+                    Assert.Equal(1, c.GetCurrentPdfPage());
+                    c.HandleWheel(new Point(50, 50), 120, false);
+                    Assert.Equal(0, c.GetCurrentPdfPage());
                 }
             });
         }
