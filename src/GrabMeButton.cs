@@ -316,9 +316,9 @@ namespace GrabMeViewer
 		/// in step. Play and Pause centre the dot under their button and start blinking; Stop hides
 		/// the dot and halts both timers.
 		/// </summary>
-		private void SetButton(MovStatus getMovStatus)
+		private void SetButton(MovStatus status)
 		{
-			if (getMovStatus == MovStatus.Play)
+			if (status == MovStatus.Play)
 			{
 				// Centres the dot under the button: with the button at Left 51 and width 40 and a
 				// 5-pixel dot, Left = 51 + 20 - 2 = 69.
@@ -336,7 +336,7 @@ namespace GrabMeViewer
                     if (!sContent.vlc.Visible) sContent.vlc.Visible = true;
                 }
             }
-			else if (getMovStatus == MovStatus.Pause)
+			else if (status == MovStatus.Pause)
 			{
 				grnPoint.Left = btnPause.Left + btnPause.Size.Width / 2 - grnPoint.Size.Width / 2;
 				grnPoint.Top = btnPause.Top + 5;
@@ -352,7 +352,7 @@ namespace GrabMeViewer
                     if (!sContent.vlc.Visible) sContent.vlc.Visible = true;
                 }
             }
-			else if (getMovStatus == MovStatus.Stop)
+			else if (status == MovStatus.Stop)
 			{
                 sContent.pnlImage.Visible = false;
                 grnPoint.Visible = false;
@@ -881,7 +881,7 @@ namespace GrabMeViewer
                 {
                     if (sContent.vp == GrabMe.VideoPlayer.WMP && sContent.wmp.currentPlaylist.count > 0)
                     {
-                        sContent.wmp.Ctlcontrols.currentPosition = (double)TrackBar.Value;
+                        sContent.wmp.Ctlcontrols.currentPosition = TrackBar.Value;
                         TrackStart.Text = sContent.wmp.Ctlcontrols.currentPositionString;
                     }
                     else if (sContent.vp == GrabMe.VideoPlayer.VLC)

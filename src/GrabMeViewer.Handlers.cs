@@ -193,11 +193,10 @@ namespace GrabMeViewer
             // the content list.
             if (isPipelineRunning || isUpdateInProgress)
             {
-                MessageBox.Show("Loading is in progress. Please try again after it finishes.", msgExclamationTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(msgLoading, msgExclamationTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
 
-            string[] filenames = null;
             System.Windows.Forms.OpenFileDialog fileDlg = new System.Windows.Forms.OpenFileDialog();
             fileDlg.Filter = "Viewer files| *.AIF; *.CDA; *.MID; *.MP3; *.MPA; *.OGG; *.WAV; *.WMA; *.WPL;" +
                 " *.3G2; *.3GP; *.M2TS; *.MTS; *.TS; *.AMV; *.ASF; *.AVI; *.DRC; *.F4A; *.F4B; *.F4P; *.F4V;" +
@@ -216,10 +215,9 @@ namespace GrabMeViewer
             {
                 try
                 {
-                    filenames = fileDlg.FileNames;
                     // The boolean flags differ from the drag-drop call only in the second
                     // argument, which is true for drops.
-                    await RunAddPipelineAsync(filenames, false, false, false, true);
+                    await RunAddPipelineAsync(fileDlg.FileNames, false, false, false, true);
                 }
                 catch (Exception ex)
                 {
@@ -884,26 +882,26 @@ namespace GrabMeViewer
 
         private async void contentList_DragDrop(object sender, DragEventArgs e)
         {
-            string[] arg0;
+            string[] droppedFiles;
 
             try
             {
                 // A drop without usable file data is ignored silently.
-                arg0 = (string[])e.Data.GetData(DataFormats.FileDrop, false);
+                droppedFiles = (string[])e.Data.GetData(DataFormats.FileDrop, false);
             }
             catch (Exception)
             {
                 return;
             }
 
-            if (arg0 == null || arg0.Length == 0)
+            if (droppedFiles == null || droppedFiles.Length == 0)
             {
                 return;
             }
 
             try
             {
-                await RunAddPipelineAsync(arg0, false, true, false, true);
+                await RunAddPipelineAsync(droppedFiles, false, true, false, true);
             }
             catch (Exception ex)
             {

@@ -146,7 +146,7 @@ namespace GrabMeViewer
                 }
                 else if (key.Equals("YearText", StringComparison.OrdinalIgnoreCase))
                 {
-                    bool.TryParse(value, out bYearTest);
+                    bool.TryParse(value, out bYearText);
                 }
                 else if (key.Equals("UpdateUrl", StringComparison.OrdinalIgnoreCase))
                 {
@@ -164,7 +164,7 @@ namespace GrabMeViewer
                 {
                     "ContentSide=" + contentSide,
                     "DualMode=" + (chkDualMode.Checked || bDualModeWanted),
-                    "YearText=" + bYearTest
+                    "YearText=" + bYearText
                 };
                 if (!string.IsNullOrEmpty(updateUrl)) lines.Add("UpdateUrl=" + updateUrl);
                 File.WriteAllLines(ConfigFile, lines);

@@ -100,8 +100,8 @@ namespace GrabMeViewer
         private void btnYear_Click(object sender, EventArgs e)
         {
             bool bIdle = curItemIndex < 0 && curPreviewItemIndex < 0;
-            bYearTest = !bYearTest;
-            if (bYearTest)
+            bYearText = !bYearText;
+            if (bYearText)
             {
                 if (bIdle) YearText();
             }

@@ -37,7 +37,7 @@ namespace GrabMeViewer
         private static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
 
         public FileType curFileType = FileType.NULL;
-        public bool bYearTest;
+        public bool bYearText;
         public bool suppressPlayerChange;
         private bool bRefreshingMonitors;
         private string userMonitorDevice;
@@ -54,7 +54,7 @@ namespace GrabMeViewer
         GrabMeTaskbar sTaskbar;     // sTask     : Invisible Title bar
         GrabMeSub sSub;             // sSub       : Music album display
         private MediaPlayerManager mediaPlayerManager;
-        bool bMinimized;            // TopMost status
+        bool bMinimized;            // Minimized status
         // Initial Setting
         public bool bActivated = true;
         public string configDir = AppDomain.CurrentDomain.BaseDirectory + "config";
@@ -72,7 +72,7 @@ namespace GrabMeViewer
         bool bFrmMouseDown;
         bool bItemDrag;
 
-        public int iSPU = -1; // Standard Screen Identifier
+        public int iSPU = -1; // VLC subtitle (SPU) track; -1 turns captions off
         private bool bDualModeWanted;
         private bool mediaFallbackNotified;
         public bool bWmpAvailable = true;
@@ -663,7 +663,7 @@ namespace GrabMeViewer
             {
                 return;
             }
-            if (bYearTest)
+            if (bYearText)
             {
                 sButton.ResetTrackStatus(false);
                 var yearPath = configDir + "\\yeartext.jpg";

@@ -159,7 +159,7 @@ namespace GrabMeViewer.Tests
                     Assert.Equal(ContentSide.Right, v.Main.contentSide);
                     // Docked on the right (the window manager may nudge a window it maps).
                     Assert.True(v.Content.Left > v.Main.Left);
-                    Assert.True(v.Main.bYearTest);
+                    Assert.True(v.Main.bYearText);
                     v.Main.chkDualMode.Checked = true;
                     v.Dialogs.Answer("Yes");
                     Ui.Click(v.Main, "btnCloseMain_Click");

@@ -37,13 +37,13 @@ namespace GrabMeViewer.Tests
                 using (var v = new Viewer(keepConfig: true))
                 {
                     Ui.Click(v.Main, "btnYear_Click");
-                    Assert.True(v.Main.bYearTest);
+                    Assert.True(v.Main.bYearText);
                     Assert.Equal(FileType.Image, v.Main.curFileType);
                     Assert.True(v.Content.pnlImage.Visible);
                     Assert.EndsWith("yeartext.jpg", v.Button.PlayingStatus.Text);
 
                     Ui.Click(v.Main, "btnYear_Click");
-                    Assert.False(v.Main.bYearTest);
+                    Assert.False(v.Main.bYearText);
                     Assert.Equal(FileType.NULL, v.Main.curFileType);
                     Assert.False(v.Content.pnlImage.Visible);
 
